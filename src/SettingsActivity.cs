@@ -182,7 +182,7 @@ namespace App2
             values.Scheduler = this.Scheduler.Checked;
             values.Notification = this.Notifications.Checked;
             values.Volume = this.seekBar1.Progress;
-            App.Database.SaveGenSettings(values);
+            App.Database.SaveGenSettings(values).Wait();
         }
 
         public bool OnNavigationItemSelected(IMenuItem item)
