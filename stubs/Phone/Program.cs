@@ -19,6 +19,8 @@ public class Phone
 {
     public Phone()
     {
+        // The app's files folder (Personal), which a phone always has.
+        Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
         Device.Boot(Assembly.Load("App2"));
     }
 
