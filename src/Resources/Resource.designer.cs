@@ -68,12 +68,6 @@ namespace App2
             public const int navigation_drawer_close = 2131689473;
             public const int navigation_drawer_open = 2131689474;
         }
-
-        public partial class Style
-        {
-            public const int AppTheme = 2131755008;
-            public const int AppTheme_NoActionBar = 2131755009;
-        }
     }
 }
 #pragma warning restore 1591

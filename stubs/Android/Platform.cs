@@ -280,7 +280,7 @@ namespace Android.App
         public void Press(bool positive)
         {
             int which = positive ? 0 : 1;
-            this.handlers[which]?.Invoke(this, new DialogClickEventArgs(positive ? -1 : -2));
+            this.handlers[which]?.Invoke(this, new DialogClickEventArgs());
             Dismiss();
         }
 
@@ -321,11 +321,9 @@ namespace Android.App
         {
             this.listener = listener;
             this.Time = new TimeSpan(hourOfDay, minute, 0);
-            this.Is24Hour = is24HourView;
         }
 
         public TimeSpan Time { get; }
-        public bool Is24Hour { get; }
 
         /// <summary>
         /// Picks a time; the listener gets it and the dialog closes.
@@ -489,12 +487,6 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            this.Which = which;
-        }
-
-        public int Which { get; }
     }
 
     public class ActivityNotFoundException : Exception

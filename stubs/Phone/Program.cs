@@ -139,7 +139,7 @@ public class Phone
         }
         if (Device.Dialog is TimePickerDialog picker)
         {
-            s.AppendLine($"-- time picker at {picker.Time:hh\\:mm} ({(picker.Is24Hour ? 24 : 12)}-hour)");
+            s.AppendLine($"-- time picker at {picker.Time:hh\\:mm}");
         }
         if (Device.Ad != null)
         {
