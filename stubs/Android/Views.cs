@@ -33,10 +33,6 @@ namespace Android.Views
     {
         internal readonly List<View> Children = new List<View>();
 
-        public int ChildCount => this.Children.Count;
-
-        public View GetChildAt(int index) => this.Children[index];
-
         public void AddView(View child) => this.Children.Add(child);
     }
 
@@ -184,7 +180,7 @@ namespace Android.Widget
                 if (this.isChecked != value)
                 {
                     this.isChecked = value;
-                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
                 }
             }
         }
@@ -199,12 +195,6 @@ namespace Android.Widget
 
         public class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(bool isChecked)
-            {
-                this.IsChecked = isChecked;
-            }
-
-            public bool IsChecked { get; }
         }
     }
 
@@ -229,19 +219,13 @@ namespace Android.Widget
                 if (this.progress != value)
                 {
                     this.progress = value;
-                    ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, true));
+                    ProgressChanged?.Invoke(this, new ProgressChangedEventArgs());
                 }
             }
         }
 
         public class ProgressChangedEventArgs : EventArgs
         {
-            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
-            {
-                this.Progress = progress;
-            }
-
-            public int Progress { get; }
         }
     }
 
