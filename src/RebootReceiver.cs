@@ -24,7 +24,8 @@ namespace App2
         public override void OnReceive(Context context, Intent intent)
         {
             PowerManager power = (PowerManager)context.GetSystemService(Context.PowerService);
-            power.NewWakeLock(WakeLockFlags.Partial, "MyWakeLock").Acquire();
+            PowerManager.WakeLock wakeLock = power.NewWakeLock(WakeLockFlags.Partial, "MyWakeLock");
+            wakeLock.Acquire();
 
             var intent2 = new Intent(context, typeof(AlarmReceiver));
             // Same request code and target as the activity's alarm, so all paths share one pending
@@ -41,6 +42,7 @@ namespace App2
                 // batched later than 5 milliseconds.
                 manager.Set(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + 5, pi);
             }
+            wakeLock.Release();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Android.App;
 using App2.View_Model;
@@ -38,6 +39,7 @@ namespace App2.Tests
             Assert.StartsWith("== SecondActivity", screen);
             Assert.Contains("0: Lunch  01:30 PM - 02:00 PM  Mon", screen);
             Assert.Single(Device.Alarms);
+            Assert.Equal(0, WakeLocks);
         }
 
         [Fact]
@@ -71,12 +73,34 @@ namespace App2.Tests
 
             string screen = Run("item list 1");
             Assert.Contains("textTitle: EditText \"Night\"", screen);
-            Assert.Contains("main_startTimeSelectorTextView: TextView \"10:00 PM\"", screen);
+            Assert.Contains("main_startTimeSelectorTextView: TextView \"22:00\"", screen);
             Assert.Contains("stopServiceButton: Button \"DELETE\"", screen);
             screen = Save("Late");
 
             Assert.Equal(new[] { "Lunch", "Late" }, Items.Select(i => i.title));
             Assert.Contains("1: Late  10:00 PM - 07:00 AM  Every Day", screen);
+        }
+
+        [Fact]
+        public void TimesKeepTheirHalfOfTheDayInACultureWithoutAmPm()
+        {
+            Save("Night", "22:00", "07:00");
+            CultureInfo original = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator = CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator = "";
+            try
+            {
+                Run("item list 0", "tap startServiceButton");
+                new Phone();
+                Save("Now");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = original;
+            }
+
+            Assert.Equal(new TimeSpan(22, 0, 0), Items[0].start_time);
+            Assert.InRange((DateTime.Now.TimeOfDay - Items[1].start_time).TotalMinutes, 0, 1);
         }
 
         [Fact]
@@ -92,6 +116,7 @@ namespace App2.Tests
             Run("back", "back", "back");
             Assert.StartsWith("== SecondActivity", Run("tap stopServiceButton"));
             Assert.Single(Items);
+            Assert.Equal(0, WakeLocks);
         }
     }
 }

@@ -38,6 +38,8 @@ namespace App2.Tests
 
         protected static AudioManager Audio => (AudioManager)Device.Context.GetSystemService(Context.AudioService);
 
+        protected static int WakeLocks => ((Android.OS.PowerManager)Device.Context.GetSystemService(Context.PowerService)).Held;
+
         /// <summary>
         /// Types the phone's commands and returns what it then reports and shows.
         /// </summary>

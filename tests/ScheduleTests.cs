@@ -33,6 +33,7 @@ namespace App2.Tests
             phone.Run("broadcast android.intent.action.BOOT_COMPLETED");
             Assert.Equal(RingerMode.Silent, Audio.RingerMode);
             Assert.Single(Device.Alarms);
+            Assert.Equal(0, WakeLocks);
         }
 
         [Fact]

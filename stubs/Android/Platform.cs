@@ -530,17 +530,21 @@ namespace Android.OS
     }
 
     /// <summary>
-    /// Wake locks do nothing here.
+    /// Wake locks only count how many are held.
     /// </summary>
     public class PowerManager
     {
-        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock();
+        public int Held;
+
+        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock { Manager = this };
 
         public class WakeLock
         {
-            public void Acquire()
-            {
-            }
+            internal PowerManager Manager;
+
+            public void Acquire() => this.Manager.Held++;
+
+            public void Release() => this.Manager.Held--;
         }
     }
 }

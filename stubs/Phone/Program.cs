@@ -126,7 +126,7 @@ public class Phone
             return s.AppendLine("(the app is closed)").ToString();
         }
         var audio = (AudioManager)Device.Context.GetSystemService(Context.AudioService);
-        s.AppendLine($"== {Device.Top.GetType().Name} | ringer {audio.RingerMode}, ring volume {audio.GetStreamVolume(Stream.Ring)}/{audio.GetStreamMaxVolume(Stream.Ring)}");
+        s.AppendLine($"== {Device.Top.GetType().Name} | ringer {audio.RingerMode}, ring volume {audio.GetStreamVolume(Stream.Ring)}/{audio.GetStreamMaxVolume(Stream.Ring)}, wake locks {((Android.OS.PowerManager)Device.Context.GetSystemService(Context.PowerService)).Held}");
         foreach (var alarm in Device.Alarms.Values)
         {
             s.AppendLine($"alarm: {alarm.Intent.Intent.Component.Name} at {alarm.Wall:HH:mm:ss}");
