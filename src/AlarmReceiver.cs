@@ -65,7 +65,7 @@ namespace SilentScheduler
             PendingIntent pi = PendingIntent.GetBroadcast(context, 0, alarmIntent, PendingIntentFlags.UpdateCurrent);
             AlarmManager manager = (AlarmManager)context.GetSystemService(Context.AlarmService);
             long at = new DateTimeOffset(changes.Min()).ToUnixTimeMilliseconds();
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 manager.SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, at, pi);
             }

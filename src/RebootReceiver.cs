@@ -32,7 +32,7 @@ namespace App2
             // alarm.
             PendingIntent pi = PendingIntent.GetBroadcast(context, 0, intent2, PendingIntentFlags.UpdateCurrent);
             AlarmManager manager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 manager.SetExactAndAllowWhileIdle(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + 5, pi);
             }
