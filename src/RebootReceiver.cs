@@ -27,10 +27,10 @@ namespace App2
             PowerManager.WakeLock wakeLock = power.NewWakeLock(WakeLockFlags.Partial, "MyWakeLock");
             wakeLock.Acquire();
 
-            var intent2 = new Intent(context, typeof(AlarmReceiver));
+            var alarmIntent = new Intent(context, typeof(AlarmReceiver));
             // Same request code and target as the activity's alarm, so all paths share one pending
             // alarm.
-            PendingIntent pi = PendingIntent.GetBroadcast(context, 0, intent2, PendingIntentFlags.UpdateCurrent);
+            PendingIntent pi = PendingIntent.GetBroadcast(context, 0, alarmIntent, PendingIntentFlags.UpdateCurrent);
             AlarmManager manager = (AlarmManager)context.GetSystemService(Context.AlarmService);
             if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {

@@ -40,7 +40,7 @@ namespace App2
 
         SwitchCompat Notifications;
         SwitchCompat Scheduler;
-        SeekBar seekBar1;
+        SeekBar seekBarVolume;
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -64,16 +64,16 @@ namespace App2
 
                 Notifications = FindViewById<SwitchCompat>(Resource.Id.Notifications);
                 Scheduler = FindViewById<SwitchCompat>(Resource.Id.Scheduler);
-                seekBar1 = FindViewById<SeekBar>(Resource.Id.seekBarVolume);
+                seekBarVolume = FindViewById<SeekBar>(Resource.Id.seekBarVolume);
 
             AudioManager audioManager = (AudioManager)this.GetSystemService(Context.AudioService);
             // The bar's maximum comes from the ring stream, so progress is a ring volume step from
             // 0 to that maximum.
-            seekBar1.Max = audioManager.GetStreamMaxVolume(global::Android.Media.Stream.Ring);
+            seekBarVolume.Max = audioManager.GetStreamMaxVolume(global::Android.Media.Stream.Ring);
             // Loads stored values before the change handlers are attached, so setting the controls
             // here does not write back to the database.
             PopulateGeneral();
-                seekBar1.ProgressChanged += SeekBar1_ProgressChanged;
+                seekBarVolume.ProgressChanged += SeekBarVolume_ProgressChanged;
                 this.Notifications.CheckedChange += Notifications_CheckedChange;
                 this.Scheduler.CheckedChange += Scheduler_CheckedChange;
 
@@ -124,7 +124,7 @@ namespace App2
         /// Saves on every progress step, so dragging the bar writes the whole settings row
         /// repeatedly.
         /// </summary>
-        private void SeekBar1_ProgressChanged(object sender, SeekBar.ProgressChangedEventArgs e)
+        private void SeekBarVolume_ProgressChanged(object sender, SeekBar.ProgressChangedEventArgs e)
         {
             UpdateGeneral();
         }
@@ -150,7 +150,7 @@ namespace App2
                 }
                 this.Scheduler.Checked = values.Scheduler;
                 this.Notifications.Checked = values.Notification;
-                this.seekBar1.Progress = values.Volume;
+                this.seekBarVolume.Progress = values.Volume;
             }
             catch (Exception)
             {
@@ -181,7 +181,7 @@ namespace App2
             }
             values.Scheduler = this.Scheduler.Checked;
             values.Notification = this.Notifications.Checked;
-            values.Volume = this.seekBar1.Progress;
+            values.Volume = this.seekBarVolume.Progress;
             App.Database.SaveGenSettings(values).Wait();
         }
 
